@@ -142,8 +142,6 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
         IFile PublishVisualization(IFile file);
     }
 
-    public delegate void ApplicationEventHander(object sender, EventArgs e);
-
     public enum DataType
     {
         Text,
@@ -169,6 +167,13 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
     #endregion
 
     #region Document interface
+
+    /// <summary>
+    /// The host's id of a document; open documents are found by the id's Equals.
+    /// </summary>
+    public interface IDocumentId
+    {
+    }
 
     public interface IDocument
     {

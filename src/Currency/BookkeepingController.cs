@@ -84,10 +84,12 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
 		/// </summary>
 		public Result Connect(ConnectParam param = null) {
 			IsConnected = true;
+			ConnectionEstablished(this, EventArgs.Empty);
 			return new Result(true);
 		}
 		public Result Disconnect(bool reconnectOption = true) {
 			IsConnected = false;
+			ConnectionDestroyed(this, EventArgs.Empty);
 			return new Result(true);
 		}
 		public bool IsConnected { get; private set; }
@@ -119,6 +121,7 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
 			
 			if (GetFileState(file) != State.CheckedIn) {
 				_fileStatus[file] = State.CheckedIn;
+				OnFileStatusChanged(file, Operations.CheckIn);
 				return new Result(true);
 			} else {
 				return new Result(ExitCode.NoNeed);
@@ -131,6 +134,7 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
 			// A file never checked in cannot be checked out and returns FAIL.
 			if (GetFileState(file) == State.CheckedIn) {
 				_fileStatus[file] = State.CheckedOut;
+				OnFileStatusChanged(file, Operations.CheckOut);
 				return new Result(true);
 			} else if (GetFileState(file) == State.CheckedOut) {
 				return new Result(ExitCode.NoNeed);
@@ -147,6 +151,7 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
 			// unknown file FAIL.
 			if (GetFileState(file) == State.CheckedOut) {
 				_fileStatus[file] = State.CheckedIn;
+				OnFileStatusChanged(file, Operations.UndoCheckOut);
 				return new Result(true);
 			} else if (GetFileState(file) == State.CheckedIn) {
 				return new Result(ExitCode.NoNeed);
@@ -220,6 +225,13 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
         
 		public CM.ILog Log {get;set;}
 		public Configuration.Options SystemOptions {get; set;}
+		
+		/// <summary>
+		/// Tells the listeners the file's new status after an operation changed it.
+		/// </summary>
+		private void OnFileStatusChanged(IFile file, Operations operation) {
+			FileStatusChanged(this, new SingleEventArg<FileOperation>(new FileOperation { File = file, Status = GetFileStatus(file, false), Operation = operation }));
+		}
 		
 		/// <summary>
 		/// Any lookup failure, including a missing key or a null file, maps to NotControlled.
