@@ -62,6 +62,14 @@ namespace Autodesk.DataManagement.Addin.Framework.Tests
 		}
 
 		[Fact]
+		public void AHostWithNobodyListeningLetsItsReportsPass() {
+			var host = new Host();
+			Assert.True(host.Started());
+			Assert.Null(host.Opened(new DocId(), _a));
+			Assert.True(host.Saved(null, _a));
+		}
+
+		[Fact]
 		public void ChildrenAndParentsAreFoundRecursivelyEachOnce() {
 			var doc = _root.DocManager.Open(new DocId(), _a);
 			foreach (var ass in new[] {new Assoc(_a, _b), new Assoc(_a, _c), new Assoc(_b, _c), new Assoc(_c, _d), new Assoc(_d, _a)}) {

@@ -112,25 +112,26 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
         public event FileEventHandler FileSaved;
         
         
-        // Helpers to trigger event
+        // Helpers to trigger event; with nobody listening a bool helper returns true and
+        // OnDocumentOpened returns null.
 
         // APPLICATION EVENTS HELPERS
-        protected bool OnApplicationStarted () { return ApplicationStarted(); }
+        protected bool OnApplicationStarted () { return ApplicationStarted == null || ApplicationStarted(); }
 
-        protected bool OnApplicationShuttingDown () { return ApplicationShuttingDown();}
+        protected bool OnApplicationShuttingDown () { return ApplicationShuttingDown == null || ApplicationShuttingDown();}
         
         // DOCUMENT EVENTS HELPERS
-        protected IDocument OnDocumentOpened(IDocumentId id, IFile file) { return DocumentOpened(id, file); }
-        protected bool OnDocumentClosing (IDocument doc) { return DocumentClosing(doc);}
-        protected bool OnDocumentActivated(IDocument doc){ return DocumentActivated(doc);}
+        protected IDocument OnDocumentOpened(IDocumentId id, IFile file) { return DocumentOpened == null ? null : DocumentOpened(id, file); }
+        protected bool OnDocumentClosing (IDocument doc) { return DocumentClosing == null || DocumentClosing(doc);}
+        protected bool OnDocumentActivated(IDocument doc){ return DocumentActivated == null || DocumentActivated(doc);}
 
         // ASSOCIATION EVENTS
-        protected bool OnAssociationAdded (IDocument doc, IAssociation ass) { return AssociationAdded(doc, ass); }
-        protected bool OnAssociationRemoved (IDocument doc, IAssociation ass) { return AssociationRemoved(doc, ass);}
+        protected bool OnAssociationAdded (IDocument doc, IAssociation ass) { return AssociationAdded == null || AssociationAdded(doc, ass); }
+        protected bool OnAssociationRemoved (IDocument doc, IAssociation ass) { return AssociationRemoved == null || AssociationRemoved(doc, ass);}
 
         // FILE EVENTS
-        protected bool OnFileModified (IDocument doc, IFile file) { return FileModified(doc, file); }
-        protected bool OnFileSaved (IDocument doc, IFile file) { return FileSaved(doc, file); }
+        protected bool OnFileModified (IDocument doc, IFile file) { return FileModified == null || FileModified(doc, file); }
+        protected bool OnFileSaved (IDocument doc, IFile file) { return FileSaved == null || FileSaved(doc, file); }
 		#endregion
 	}
 

@@ -87,7 +87,7 @@ namespace Autodesk.DataManagement.Addin.Framework.Services.Messaging
 				pairs.Add(new Connectivity.Explorer.Framework.RestrictionsDialog.RestrictionReasonPair(log.HasKey? key:string.Empty, msg.Text));
 			}
 			
-			var dialog = new Connectivity.Explorer.Framework.RestrictionsDialog(pairs) {
+			using (var dialog = new Connectivity.Explorer.Framework.RestrictionsDialog(pairs) {
 				Type = isPrompt ? 
 					Connectivity.Explorer.Framework.RestrictionsDialog.DialogType.Prompt : 
 					(hasError? Connectivity.Explorer.Framework.RestrictionsDialog.DialogType.Error : 
@@ -95,10 +95,11 @@ namespace Autodesk.DataManagement.Addin.Framework.Services.Messaging
 				ShowDetails = true,
 				ItemsDisplay = log.HasKey,
 				Buttons = isPrompt? Connectivity.Explorer.Framework.RestrictionsDialog.ButtonConfiguration.OkCancel: Connectivity.Explorer.Framework.RestrictionsDialog.ButtonConfiguration.OkOnly,
-			};
-			// The two trailing texts are left empty; only title and summary are set.
-			dialog.SetMessagesExplicit(log.Title, log.Summary, string.Empty, string.Empty);
-			return dialog.ShowDialog();
+			}) {
+				// The two trailing texts are left empty; only title and summary are set.
+				dialog.SetMessagesExplicit(log.Title, log.Summary, string.Empty, string.Empty);
+				return dialog.ShowDialog();
+			}
 		}
 	}
 }
