@@ -180,8 +180,8 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
         }
         public IList<IFileStatus> GetFileStatus(IList<IFile> files, bool refreshSession = true, IDocument doc = null) {
         	List<IFileStatus> res = new List<IFileStatus>();
-        	foreach (var v in files) {
-        		res.Add(GetFileStatus(v, refreshSession, doc));
+        	foreach (var file in files) {
+        		res.Add(GetFileStatus(file, refreshSession, doc));
         	}
         	// Read-only wrapper so callers cannot alter the list; a null input list throws on
         	// enumeration.
