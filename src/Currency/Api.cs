@@ -38,9 +38,6 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
     [Flags]
     public enum Operations
     {
-        /// <summary>
-        /// Flags enum: values combine bitwise, and None (0) is the value with no operation bit set.
-        /// </summary>
         None = 0x0,
         CheckIn = 0x1,
         CheckOut = 0x2,
@@ -105,10 +102,6 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
                              out string reason);     
    
         IList<IFile> GetDirectChildren(IFile parent);
-        /// <summary>
-        /// Takes the parent together with a list of its children; the result is a list of reference
-        /// ids.
-        /// </summary>
         IList<string> GetRefIds(IFile parent, IList<IFile> children);
 
         void UpdateDocumentTitle();
@@ -117,10 +110,6 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
         string SaveFile(IFile file);
 
         IFile RelocateFile(IFile file, string newLocation);
-        /// <summary>
-        /// Takes one list of children and one list of new paths; the two lists are passed side by
-        /// side.
-        /// </summary>
         bool FixPath(IFile parent, IList<IFile> children, IList<string> newPaths);
         void ReopenFile(IFile file, string newLocation);
         void OpenFile(string fullPathName);
@@ -246,13 +235,7 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
         event EventHandler ConnectionDestroyed;
         event EventHandler<SingleEventArg<FileOperation>> FileStatusChanged;
 
-        /// <summary>
-        /// The parameter defaults to null, so a connect call may pass no ConnectParam.
-        /// </summary>
         Result Connect(ConnectParam param = null);
-        /// <summary>
-        /// ReconnectOption defaults to true when the caller passes nothing.
-        /// </summary>
         Result Disconnect(bool reconnectOption = true);
         bool IsConnected { get; }
         IConnectInfo ConnectInfo { get; }
@@ -293,9 +276,6 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
         IList<IFileStatus> GetFileStatus(IList<IFile> files, bool refreshSession = true, IDocument doc = null);
         IList<IFileIcon> GetAllFileIcons();
 
-        /// <summary>
-        /// StartOperation, RefreshOperation and EndOperation each return bool.
-        /// </summary>
         bool StartOperation();
         bool RefreshOperation();
         bool EndOperation();
@@ -320,18 +300,12 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
 
     public interface IFolderMapping
     {
-        /// <summary>
-        /// MapToDestination and MapToSource take and return a path string each, one per direction.
-        /// </summary>
         string MapToDestination(string source);
         string MapToSource(string destination);
     }
 
     public interface IDataProvider
     {
-        /// <summary>
-        /// Serialize returns a string and Deserialize takes a string back in.
-        /// </summary>
         string Serialize();
         void Deserialize(string data);
     }
@@ -390,9 +364,6 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
 
         string Title { get; }
 
-        /// <summary>
-        /// Parents defaults to null, so the icon can be asked for without any parent statuses.
-        /// </summary>
         IFileIcon GetIcon(IList<IFileStatus> parents = null);
     }
     #endregion
@@ -407,9 +378,6 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
     {
         string MasterId { get; }
         string VersionId { get; }
-        /// <summary>
-        /// The version is available both as the string VersionId and as the int VersionNumber.
-        /// </summary>
         int VersionNumber { get; }
         int Checksum { get; }
         long Size { get; }
@@ -427,9 +395,6 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
 
     public interface IFile
     {
-        /// <summary>
-        /// The only settable member of IFile; every other member is read-only.
-        /// </summary>
         string FullPathName { get; set; }
         string Path { get; }
         string Name { get; }

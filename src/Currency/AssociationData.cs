@@ -25,8 +25,6 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
 		/// <param name="type">association type</param>
 		public AssociationData(AssociationType type = AssociationType.Dependency)
 		{
-			// Type is fixed here because its setter is private; RefId and Source stay null until
-			// assigned.
 			Type = type;
 		}
 		#endregion

@@ -24,6 +24,10 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
 		private enum State { NotControlled, CheckedIn, CheckedOut }
 		private Dictionary<IFile, State>  _fileStatus = new Dictionary<IFile, State>();
 
+		/// <summary>
+		/// Most members return fixed placeholder values; only the state-driven flags, Tooltip
+		/// and Title vary.
+		/// </summary>
 		class FileStatus : IFileStatus
 		{
 			private State _state;
@@ -50,10 +54,6 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
 			public string CheckOutMachine { get { return null; } }
 			public string CheckOutComment { get { return string.Empty; } }
 			
-			/// <summary>
-			/// Most members return fixed placeholder values; only the state-driven flags, Tooltip
-			/// and Title vary.
-			/// </summary>
 			public int LatestVersionChecksum { get {return 0;} }
 
 			public bool IsLocalUnknown { get { return false; } }

@@ -24,9 +24,6 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
 
 	public class DownloadParam
 	{
-		/// <summary>
-		/// Both values are fixed at construction; the request cannot be retargeted afterwards.
-		/// </summary>
 		public DownloadParam(bool checkOut, IRemoteFileVersion requestedFile) {
             CheckOut = checkOut;
             RequestedFile = requestedFile;
@@ -38,10 +35,6 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
 
 	public class FileOperation
 	{
-		/// <summary>
-		/// Public fields, not properties, so they can be set in an object initializer and copied
-		/// freely.
-		/// </summary>
 		public IFile File;
 		public IFileStatus Status;
 		public Operations Operation;

@@ -83,8 +83,8 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency
 	public abstract class Workflow
 	{
 		/// <summary>
-		/// Name is virtual and read during base construction, so an override sees its subclass
-		/// fields before the subclass constructor runs.
+		/// Name is virtual and read during base construction, so an override runs before the
+		/// subclass constructor has set its fields.
 		/// </summary>
 		protected Workflow() {
 			Param = new ExecutionParam();

@@ -30,16 +30,9 @@ namespace Autodesk.DataManagement.Addin.Framework.Currency.Messaging
 
     public interface IHandler
     {
-        /// <summary>
-        /// Type defaults to Info when no type is given.
-        /// </summary>
         void Output(string message, Type type = Type.Info);
         void Output(IMessage message);
         void Output(ILog log);
-        /// <summary>
-        /// The string overload returns bool, while the ILog overload returns a WinForms
-        /// DialogResult.
-        /// </summary>
         bool Prompt(string message);
         DialogResult Prompt(ILog log);
     }
